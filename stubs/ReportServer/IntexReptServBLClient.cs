@@ -48,9 +48,10 @@ namespace WPFExcelReport
         /// </summary>
         private static string OuterJoins(string sql)
         {
+            if (!sql.Contains("(+)")) return sql;
             Match query = Regex.Match(sql, @"^(.*?\bfrom\s)(.*?)\bwhere\s(.*?)(\border\s+by\s[\w\s,]*)?$",
                 RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if (!sql.Contains("(+)") || !query.Success) return sql;
+            if (!query.Success) return sql;
 
             Dictionary<string, List<string>> on = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
             List<string> where = new List<string>();
