@@ -67,7 +67,7 @@ namespace WPFExcelReport
             INTEXDBC = new INTEX.DataBase.Tools.INTEXDBC(OracleDB, proxy);
 
             tableUI = new DataTable("UIData");
-            tableUI.Columns.Add("ARTICLE", Type.GetType("System.String"));
+            tableUI.Columns.Add("ARTICLE", typeof(string));
         }
 
         private void InitDataBinding()
