@@ -95,7 +95,6 @@ namespace WPFExcelReport
         {
             try
             {
-                DataSet workDataSet = new DataSet();
                 setUI.Clear();
                 setUI.AcceptChanges();
                 string strart = txtARTICLE.Text.Trim();
@@ -108,7 +107,7 @@ namespace WPFExcelReport
                 }
 
                 dwUI["ARTICLE"] = strart;
-                workDataSet = m_Data.BuildDSTREQYARNData(dwUI);
+                DataSet workDataSet = m_Data.BuildDSTREQYARNData(dwUI);
                 // The grid is bound to setUI, not workDataSet, because the yarn tables are merged
                 // into setUI later and must live beside VKPOS.
                 setUI.Merge(workDataSet);
@@ -203,8 +202,7 @@ namespace WPFExcelReport
                 setUI.AcceptChanges();
             }
 
-            DataSet dsResult = new DataSet();
-            dsResult = m_Data.GetWARPYARN(dwVKPOS);
+            DataSet dsResult = m_Data.GetWARPYARN(dwVKPOS);
             // If the table is absent, Merge adds it. If it is present, Merge appends to the
             // cleared table.
             setUI.Merge(dsResult);

@@ -198,12 +198,10 @@ namespace WPFExcelReport
         public DataSet BuildDSTREQYARNData(DataRow dwUI)
         {
             DataSet dsResult = new DataSet();
-            DataSet dsTemp = new DataSet();
 
             try
             {
-                dsTemp = GetVKPOS(dwUI);
-                dsResult.Merge(dsTemp);
+                dsResult.Merge(GetVKPOS(dwUI));
             }
             catch (Exception ex)
             {
