@@ -24,7 +24,7 @@ namespace WPFExcelReport
             
         }
 
-        public DataSet GetVKPOS(DataRow dwABPOS)
+        public DataSet GetVKPOS(DataRow dwUI)
         {
             byte[] B = null;
             string StrRow = null;
@@ -32,7 +32,7 @@ namespace WPFExcelReport
             DataSet dsResult = new DataSet();
             string TableName = "VKPOS";
            // Single quotes are doubled because the value is placed inside a quoted SQL literal.
-           string Article = dwABPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
+           string Article = dwUI["ARTICLE"].ToString().Trim().Replace("'", "''");
 
             try
             {
@@ -74,14 +74,14 @@ namespace WPFExcelReport
             return dsResult;
         }
 
-        public DataSet GetWARPYARN(DataRow dwABPOS)
+        public DataSet GetWARPYARN(DataRow dwVKPOS)
         {
             byte[] B = null;
             string StrRow = null;
             DataSet dsTemp;
             DataSet dsResult = new DataSet();
             string TableName = "WARPYARN";
-            string Article = dwABPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
+            string Article = dwVKPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
 
             try
             {
@@ -139,14 +139,14 @@ namespace WPFExcelReport
             return dsResult;
         }
 
-        public DataSet GetWEFTYARN(DataRow dwABPOS)
+        public DataSet GetWEFTYARN(DataRow dwVKPOS)
         {
             byte[] B = null;
             string StrRow = null;
             DataSet dsTemp;
             DataSet dsResult = new DataSet();
             string TableName = "WEFTYARN";
-            string Article = dwABPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
+            string Article = dwVKPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
 
             try
             {
