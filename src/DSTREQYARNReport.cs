@@ -44,13 +44,13 @@ namespace WPFExcelReport
         /// Its remark goes to one row starting at 64. So yarns 1, 2, 3 use rows 4/5, 6/7, 8/9 and
         /// remark rows 64, 65, 66.
         /// </summary>
-        public void FillInWARPYARN(DataSet setSoruce)
+        public void FillInWARPYARN(DataSet setSource)
         {
             try
             {
                 int rr = 4;
                 int ro = 64;
-                DataTable WARPYARN = setSoruce.Tables["WARPYARN"];
+                DataTable WARPYARN = setSource.Tables["WARPYARN"];
                 foreach (DataRow drWARPYARN in WARPYARN.Rows)
                 {
                     // The header cells in row 2 are rewritten with each yarn. Every row shares the
@@ -85,12 +85,12 @@ namespace WPFExcelReport
         /// <summary>
         /// The weft layout uses the same two-rows-per-yarn step from row 4, with no remark block.
         /// </summary>
-        public void FillInWEFTYARN(DataSet setSoruce)
+        public void FillInWEFTYARN(DataSet setSource)
         {
             try
             {
                 int rr = 4;
-                DataTable WEFTYARN = setSoruce.Tables["WEFTYARN"];
+                DataTable WEFTYARN = setSource.Tables["WEFTYARN"];
                 foreach (DataRow drWEFTYARN in WEFTYARN.Rows)
                 {
                     exAgent.SetCellValue(2, 5, drWEFTYARN["ARTICLE"].ToString(), false);
